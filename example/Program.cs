@@ -37,7 +37,7 @@ while (!Host.quit && (line = Console.ReadLine ()) != null) {
 		case "show": Show (Find (w [1])); break;
 		default: Console.WriteLine ($"unknown command '{w [0]}'"); break;
 		}
-	} catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException) {
+	} catch (Exception e) when (e is ArgumentException or FormatException or IndexOutOfRangeException) {
 		Console.WriteLine (e.Message);
 	}
 }

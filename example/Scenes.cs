@@ -30,6 +30,14 @@ public static class Scenes {
 		return o;
 	}
 
+	// an object that takes part in contacts
+	static GameObject Solid (string name, string tag, float x, float y, float z) {
+		var o = Place (name, x, y, z);
+		o.tag = tag;
+		o.AddComponent<Collider> ();
+		return o;
+	}
+
 	static GameObject Bullet (string name, string tag) {
 		var o = Prefab (name, tag);
 		o.AddComponent<Rigidbody> ();
@@ -58,7 +66,6 @@ public static class Scenes {
 		var player = Place ("Player");
 		player.AddComponent<Collider> ();
 		var car = player.AddComponent<PlayerBehaviour> ();
-		car.car = player;
 		car.rb = player.AddComponent<Rigidbody> ();
 		car.rb.mass = 1000;
 		car.hitSource = player.AddComponent<AudioSource> ();
@@ -121,28 +128,16 @@ public static class Scenes {
 			turrets.Add (turret);
 		}
 		// the wall hides Turret2 from the player's start
-		var wall = Place ("Wall", 15, 1, 0);
-		wall.layer = 11;
-		wall.AddComponent<Collider> ();
+		Solid ("Wall", "Untagged", 15, 1, 0).layer = 11;
 		Place ("Door", 150, 0, 55).AddComponent<DoorScript> ().Turrets = new List<GameObject> { turrets [8], turrets [9] };
 
-		var mine = Place ("Mine", 0, 0, 15);
-		mine.tag = "mine";
-		mine.AddComponent<Collider> ();
-		mine.AddComponent<MineBehaviour> ().deathParticle = explosion;
-		var homingMine = Place ("HomingMine", 20, 0, 20);
-		homingMine.tag = "hMine";
-		homingMine.AddComponent<Collider> ();
-		homingMine.AddComponent<hMineBehaviour> ().deathParticle = explosion;
-		var saw = Place ("Saw", -10, 0, 10);
-		saw.tag = "saw";
+		Solid ("Mine", "mine", 0, 0, 15).AddComponent<MineBehaviour> ().deathParticle = explosion;
+		Solid ("HomingMine", "hMine", 20, 0, 20).AddComponent<hMineBehaviour> ().deathParticle = explosion;
+		var saw = Solid ("Saw", "saw", -10, 0, 10);
 		saw.transform.rotation = Quaternion.Euler (0, 90, 0);
-		saw.AddComponent<Collider> ();
 		var blade = saw.AddComponent<SawbladeBehaviour> ();
 		blade.dist = 1;
 		blade.speed = 2;
-		var terrain = Place ("Terrain", 0, -1, 0);
-		terrain.tag = "terrain";
-		terrain.AddComponent<Collider> ();
+		Solid ("Terrain", "terrain", 0, -1, 0);
 	}
 }

@@ -10,7 +10,7 @@ namespace UnityEngine {
 
 	public enum KeyCode { Space, Escape }
 
-	public enum ForceMode { Force, Impulse }
+	public enum ForceMode { Impulse }
 
 	public struct RaycastHit { }
 
@@ -77,7 +77,6 @@ namespace UnityEngine {
 	public class Component : Object {
 		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject.transform;
-		public string tag => gameObject.tag;
 		public override string name { get => gameObject.name; set => gameObject.name = value; }
 
 		public T GetComponent<T> () where T : Component => gameObject.GetComponent<T> ();

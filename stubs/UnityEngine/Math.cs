@@ -66,7 +66,7 @@ namespace UnityEngine {
 
 		static float Dot (Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 
-		public static float Angle (Quaternion a, Quaternion b) {
+		static float Angle (Quaternion a, Quaternion b) {
 			float d = Math.Abs (Dot (a, b));
 			return d >= 1 ? 0 : (float)(Math.Acos (d) * 360 / Math.PI);
 		}
