@@ -46,13 +46,18 @@ public static class Scenes {
 		return o;
 	}
 
+	// both scenes' buttons call it; it clicks with its AudioSource
+	static void LevelManagerWithClick () {
+		var levelManager = new GameObject ("LevelManager");
+		levelManager.AddComponent<AudioSource> ();
+		levelManager.AddComponent<LevelManager> ();
+	}
+
 	static void MainMenu () {
 		var audio = new GameObject ("AudioManager").AddComponent<AudioManager> ();
 		Serialized (audio, "musicTrack1", new AudioClip { name = "LevelMusic" });
 		Serialized (audio, "musicTrack2", new AudioClip { name = "MenuMusic" });
-		var levelManager = new GameObject ("LevelManager");
-		levelManager.AddComponent<AudioSource> ();
-		levelManager.AddComponent<LevelManager> ();
+		LevelManagerWithClick ();
 		var camera = new GameObject ("Main Camera");
 		camera.AddComponent<mainMenuBehaviour> ().anim = camera.AddComponent<Animator> ();
 		new GameObject ("GameManager").AddComponent<GameBehaviour> ().mainMenu = true;
@@ -106,9 +111,7 @@ public static class Scenes {
 		ui.loseMenu = new GameObject ("LoseMenu");
 		game.UI = ui.gameObject;
 		ui.gameM = game.gameObject;
-		var levelManager = new GameObject ("LevelManager");
-		levelManager.AddComponent<AudioSource> ();
-		levelManager.AddComponent<LevelManager> ();
+		LevelManagerWithClick ();
 
 		// Turret1 to Turret5 stand within 70 units of the player's start, the rest beyond; all face -z
 		float [,] at = { { 5, 30 }, { 30, 0 }, { -40, 20 }, { 20, -50 }, { -60, -10 }, { 100, 0 }, { 0, 120 }, { -90, 90 }, { 150, 50 }, { 150, 60 } };
