@@ -15,7 +15,7 @@ public class DoorScript : MonoBehaviour {
 	void Update () {
 		// Drops destroyed turrets from the list. Once none remain, the door is removed after one
 		// second.
-		for (int i = 0; i < Turrets.Count; i++) {
+		for (int i = Turrets.Count - 1; i >= 0; i--) {
 			if (Turrets [i] == null) {
 				Turrets.RemoveAt (i);
 			}

@@ -220,8 +220,10 @@ public class PlayerBehaviour : MonoBehaviour {
 				rb.AddExplosionForce (5000, transform.position + new Vector3(0.3f, 0.2f, 0), 3000, 500, ForceMode.Impulse);
 			}
 			UI.GetComponent<UIBehaviour>().playerText.text = "Press \"Space\" to Flip";
-			hitSource.clip = hit;
-			hitSource.Play();
+			if (!hitSource.isPlaying) {
+				hitSource.clip = hit;
+				hitSource.Play();
+			}
 		}
 	}
 
@@ -240,7 +242,7 @@ public class PlayerBehaviour : MonoBehaviour {
 			// Detaching the camera lets DeathCamera start orbiting the spot where the player died.
 			GameObject.Find("Camera").transform.parent = null;
 			GameObject.Find("Camera").GetComponent<DeathCamera>().playerLoc = gameObject.transform.position;
-			Instantiate (deathParticle, transform.position, new Quaternion(-90, 90, 90, 0));
+			Instantiate (deathParticle, transform.position, Quaternion.Euler(-90, 90, 90));
 			UI.GetComponent<UIBehaviour>().loseMenu.SetActive(true);
 			GameObject clone = Instantiate(deathSound, transform.position, transform.rotation);
 			Destroy(clone, 2);

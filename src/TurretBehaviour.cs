@@ -26,6 +26,7 @@ public class TurretBehaviour : MonoBehaviour {
 	
 	private float timer;
 	public int health;
+	private bool dead;
 
 	// Use this for initialization
 	void Start () {
@@ -100,7 +101,9 @@ public class TurretBehaviour : MonoBehaviour {
 
 		//if dead, destroy
 		private void killMe() {
-			if(health <= 0) {
+			// Destroy waits for the frame's end: run once
+			if(health <= 0 && !dead) {
+				dead = true;
 				// Decrements the tower counter that the UI uses for the win condition.
 				GameObject.Find("UI").GetComponent<UIBehaviour>().towersLeft -= 1;
 				GameObject clone = Instantiate(particle, transform.position + new Vector3(0, 4f, 0), transform.rotation);

@@ -63,7 +63,7 @@ public class UIBehaviour : MonoBehaviour {
 				health.color = Color.red;
 			}
 			if (health.fillAmount > 0.6f) {
-				health.color = new Color (0, 190, 0);
+				health.color = new Color (0, 190 / 255f, 0);
 			}
 
 			//timer and stuff

@@ -15,7 +15,10 @@ public class hMineBehaviour : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		playerPos = GameObject.Find("Player").transform.position;
+		GameObject player = GameObject.Find("Player");
+		// no player: stay put
+		if (!player) return;
+		playerPos = player.transform.position;
 		float dist = Vector3.Distance(startPos, playerPos);
 		// The mine chases the player while the player is within 70 units of the mine's start
 		// point. Otherwise it returns home at 0.09 units per frame.

@@ -121,7 +121,7 @@ public class Jobs {
 		player.health = 30;
 		UI.towersLeft = 0;
 		Run (0.02f);
-		Assert.Equal (new Color (0, 190, 0), UI.health.color);
+		Assert.Equal (new Color (0, 190 / 255f, 0), UI.health.color);
 		Assert.True (UI.winMenu.activeSelf);
 	}
 
@@ -199,9 +199,11 @@ public class Jobs {
 	public void AtNoHealthThePlayerGoesAndTheCameraCirclesTheSpot () {
 		var player = Level ();
 		var camera = Find ("Camera").transform;
-		Object.Destroy (Find ("HomingMine"));
+		var errors = new System.IO.StringWriter ();
+		System.Console.SetError (errors);
 		player.health = 0;
-		Run (0.02f);
+		Run (0.04f);
+		Assert.Equal ("", errors.ToString ());
 		Assert.False (player);
 		Assert.True (UI.loseMenu.activeSelf);
 		Assert.Null (camera.parent);
@@ -231,7 +233,7 @@ public class Jobs {
 		Host.Press (KeyCode.Space);
 		Run (0.02f);
 		Host.Hit (Find ("PlayerBullet(Clone)"), near.gameObject);
-		Run (0.02f);
+		Host.Frame (2);
 		Assert.False (near);
 		Assert.Equal (9, UI.towersLeft);
 	}

@@ -52,14 +52,14 @@ namespace UnityEngine {
 			pending.RemoveAll (c => c.destroyed);
 		}
 
-		public static void Frame () {
+		public static void Frame (int steps = 1) {
 			Time.deltaTime = 0.02f * Time.timeScale;
 			time += Time.deltaTime;
 			var starting = pending.Where (c => c.gameObject.activeSelf).ToList ();
 			pending.RemoveAll (starting.Contains);
 			starting.ForEach (c => Send (c, "Awake"));
 			starting.ForEach (c => Send (c, "Start"));
-			if (Time.timeScale > 0) {
+			for (int i = 0; i < steps && Time.timeScale > 0; i++) {
 				Broadcast ("FixedUpdate");
 				touches.RemoveAll (t => !t.a || !t.b);
 				foreach (var (a, b) in touches.ToList ()) {
