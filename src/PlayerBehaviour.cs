@@ -51,10 +51,6 @@ public class PlayerBehaviour : MonoBehaviour {
 		//stop moving the wheel if the mesh instance doesn't exist
 		if(collider.transform.childCount == 0) return;
 
-		//get transforms
-		Transform visualWheel = whl1; 
-		Transform visualWheel2 = whl2; 
-
 		//get position + rotation
 		Vector3 position;
 		Quaternion rotation;
