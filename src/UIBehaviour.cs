@@ -6,7 +6,7 @@ public class UIBehaviour : MonoBehaviour {
 	//reference the player
 	public GameObject player;
 
-	//raference all the canvases
+	//reference all the canvases
 	public GameObject pauseMenu;
 	public GameObject winMenu;
 	public GameObject loseMenu;
@@ -81,7 +81,6 @@ public class UIBehaviour : MonoBehaviour {
 
 	//takes in health and returns a value between 0 and 1
 	private float healthBar(int health, float maxHealth, float min, float max) {
-		float x = health * (max - min) / (maxHealth - min) + min;
-		return x;
+		return health * (max - min) / (maxHealth - min) + min;
 	}
 }
