@@ -199,10 +199,12 @@ public class Jobs {
 	public void AtNoHealthThePlayerGoesAndTheCameraCirclesTheSpot () {
 		var player = Level ();
 		var camera = Find ("Camera").transform;
+		var stderr = System.Console.Error;
 		var errors = new System.IO.StringWriter ();
 		System.Console.SetError (errors);
 		player.health = 0;
 		Run (0.04f);
+		System.Console.SetError (stderr);
 		Assert.Equal ("", errors.ToString ());
 		Assert.False (player);
 		Assert.True (UI.loseMenu.activeSelf);
